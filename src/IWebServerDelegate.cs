@@ -1,0 +1,20 @@
+using System.Net;
+using HttpServer;
+using HttpServer.HttpModules;
+using System.Web;
+using System.Net.Mime;
+
+namespace BelraFen
+{
+    /// <summary>
+    /// Supplies the server's endpoint and produces the response string for each request string.
+    /// </summary>
+    public interface IWebServerDelegate
+    {
+        IPEndPoint webServerIPEndpoint(WebServer webServer);
+        
+        IPEndPoint webServerIPEndpoint(WebServer webServer, IPEndPoint newIPEndPoint);
+
+        string webServerResponse(WebServer webServer, string request);
+    }
+}
