@@ -110,8 +110,8 @@ namespace BelraFen
             // The hash is taken from the raw text before cleaning.
             this.plainTextHash = paragraphText.GetHashCode();
             paragraphText = DocumentWord.CleanString(paragraphText);
-            // Unchanged text is a no-op, so the HTML is not rebuilt.
-            if (!paragraphText.Equals(this.plainText))
+            // Unchanged text is a no-op once the HTML is built, so it is not rebuilt.
+            if (!paragraphText.Equals(this.plainText) || this.htmlText.Equals(""))
             {
                 // Empty htmlText means this is the first setup, so there is no earlier markup to
                 // merge into.

@@ -68,6 +68,8 @@ namespace BelraFen
             c = c.Replace("&", "&amp;");
             c = c.Replace("<", "&lt;");
             c = c.Replace(">", "&gt;");
+            // '~' marks a tag in DocumentParagraph, so a typed one goes out as its entity.
+            c = c.Replace("~", "&#126;");
             c = c.Replace(new string((char) 160, 1), "&nbsp;");
             // Removes code points 1 to 7.
             for (int i = 1; i < 8; i++)

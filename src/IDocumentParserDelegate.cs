@@ -1,7 +1,6 @@
 using System.Windows.Forms;
 using System.Timers;
 using System.Web;
-using ExtendedRichTextBoxControl;
 using System.Xml.Serialization;
 
 namespace BelraFen

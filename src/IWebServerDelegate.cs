@@ -1,6 +1,5 @@
 using System.Net;
 using HttpServer;
-using HttpServer.HttpModules;
 using System.Web;
 using System.Net.Mime;
 

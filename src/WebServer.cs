@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Net;
 using System.Text;
 using HttpServer;
+using HttpListener = HttpServer.HttpListener;
 
 namespace BelraFen
 {
