@@ -28,7 +28,13 @@ namespace BelraFen
             Width = 640;
             Height = 480;
             var topPanel = new FlowLayoutPanel { Dock = DockStyle.Top, AutoSize = true };
-            topPanel.Controls.AddRange(new Control[] { new Label { Text = "Name:", AutoSize = true }, nameBox, plainTextBox });
+            var registerButton = new Button { Text = "Register…", AutoSize = true };
+            registerButton.Click += delegate
+            {
+                using (var dialog = new RegisterForm())
+                { dialog.ShowDialog(this); }
+            };
+            topPanel.Controls.AddRange(new Control[] { new Label { Text = "Name:", AutoSize = true }, nameBox, plainTextBox, registerButton });
             Controls.AddRange(new Control[] { transcriptBox, topPanel, statusLabel });
 
             parser.askFor = this;

@@ -54,4 +54,27 @@ public class RuleTests
         Assert.False(new WebServer().Start());
         Assert.Contains("NullReferenceException", File.ReadAllText(SimpleLogger.logFile));
     }
+
+    [Fact]
+    public void RegisterStoresAWrongKeyAndRefusesIt()
+    {
+        var settings = BelraFen.Properties.Settings.Default;
+        string regName = settings.RegName, productKey = settings.ProductKey;
+        try
+        {
+            using (var dialog = new RegisterForm())
+            {
+                dialog.nameBox.Text = "Ann Smith";
+                dialog.keyBox.Text = "ABCD-EFGH-JKLM-NPQR";
+                Assert.Equal("The name and product key are not valid.", dialog.register());
+            }
+            Assert.Equal("Ann Smith", settings.RegName);
+            Assert.Equal("ABCD-EFGH-JKLM-NPQR", settings.ProductKey);
+            Assert.False(LicenceChecker.isLicenceValid());
+        }
+        finally
+        {
+            LicenceChecker.saveLicenceData(regName, productKey);
+        }
+    }
 }
