@@ -40,7 +40,7 @@ namespace BelraFen
             if (differs == null || this.underline != differs.underline)
             { styleStr += "text-decoration: " + ((this.underline) ? "underline" : "none") + "; "; }
             if (differs == null || this.fontSize != differs.fontSize)
-            { styleStr += "font-size: " + this.fontSize + "%; "; }
+            { styleStr += "font-size: " + this.fontSize + "pt; "; }
             if (differs == null || this.fontFamily != differs.fontFamily)
             { styleStr += "font-family: " + this.fontFamily + "; "; }
             if (differs == null || this.bold != differs.bold)
@@ -51,7 +51,7 @@ namespace BelraFen
             if ((differs == null) || 
                 (this.subscript != differs.subscript) || 
                 (this.superscript != differs.superscript))
-            { styleStr += "vertcal-align: " + ((this.subscript) ? "text-bottom" : ((this.superscript) ? "text-top" : "normal")) + "; "; }
+            { styleStr += "vertical-align: " + ((this.subscript) ? "text-bottom" : ((this.superscript) ? "text-top" : "normal")) + "; "; }
             
             return (styleStr);
         }

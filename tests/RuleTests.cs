@@ -19,6 +19,8 @@ public class RuleTests
     {
         var before = new DocumentWord("a");
         Assert.Contains("font-weight: normal; ", before.cssStyle(null));
+        Assert.Contains("font-size: 12pt; ", before.cssStyle(null));
+        Assert.Contains("vertical-align: normal; ", before.cssStyle(null));
         Assert.Equal("", new DocumentWord("b").cssStyle(before));
     }
 
