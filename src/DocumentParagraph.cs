@@ -120,9 +120,7 @@ namespace BelraFen
                     int[] charCodesA = DiffCharCodes(this.plainText, false);
                     int[] charCodesB = DiffCharCodes(paragraphText, false);
                     Diff.Diff.Item[] diffs = Diff.Diff.DiffInt(charCodesA, charCodesB);
-                    string textA = this.plainText;
-                    string textB = paragraphText;
-                    paragraphText = DiffFormatMerged(textA, textB, diffs);
+                    paragraphText = DiffFormatMerged(this.plainText, paragraphText, diffs);
                     // plainText keeps the merged '~' placeholders, so the next diff runs against
                     // the marked-up text.
                     this.plainText = paragraphText;
@@ -170,10 +168,8 @@ namespace BelraFen
         {
             string paragraphText = "";
             string paragraphStyle = "";
-            string str3 = "";
-            List<string> htmlTags = this.htmlTags;
 
-            /// Conver words to html trasform
+            // Convert the words to HTML
             if (this.words.Count > 0)
             {
                 // Holds the previous word, so each span carries only the style changes since that
@@ -182,12 +178,12 @@ namespace BelraFen
                 int subspansOpen = 0;
                 foreach (DocumentWord word in this.words)
                 {
-                    string str2 = word.cssStyle(differs).Trim();
+                    string wordStyle = word.cssStyle(differs).Trim();
                     differs = word;
-                    if (!str2.Equals(""))
+                    if (!wordStyle.Equals(""))
                     {
                         paragraphText += TAG_REPLACE_CHAR + word.plainText;
-                        htmlTags.Add("<span style=\"" + str2 + "\">");
+                        this.htmlTags.Add("<span style=\"" + wordStyle + "\">");
                         // Spans are not closed between words. They nest and are all closed
                         // together after the last word.
                         subspansOpen++;
@@ -200,7 +196,7 @@ namespace BelraFen
                 while (subspansOpen > 0)
                 {
                     paragraphText += TAG_REPLACE_CHAR;
-                    htmlTags.Add("</span>");
+                    this.htmlTags.Add("</span>");
                     subspansOpen--;
                 }
                 this.plainText = paragraphText;
@@ -209,7 +205,7 @@ namespace BelraFen
             {
                 paragraphText = this.plainText;
             }
-            /// Convert paragarph to html transform
+            // Convert the paragraph to HTML
             if (this.leftIndent > 0.0)
             {
                 // Indents go on the <p>. Space before and after goes on an outer div, built
@@ -237,32 +233,30 @@ namespace BelraFen
             {
                 paragraphStyle = paragraphStyle + "margin-bottom: " + ((int) this.spaceAfter) + "px; ";
             }
-            /// Add list related prefix
+            // Add the list prefix
             if ((this.listLevel > 0) && !this.listString.Trim().Equals(""))
             {
                 // Shifts the bullet left by its estimated width. Example: leftIndent 36, "1." (2
                 // chars), listFontSize 12 gives 36 - 24 = 12px. Negative values are clamped to 0.
-                int num2 = (int) Math.Floor((double) (this.leftIndent - (this.listString.Length * this.listFontSize)));
-                if (num2 < 0)
+                int bulletIndent = (int) Math.Floor(this.leftIndent - (this.listString.Length * this.listFontSize));
+                if (bulletIndent < 0)
                 {
-                    num2 = 0;
+                    bulletIndent = 0;
                 }
-                paragraphText = "<div style=\"float:left; margin-left:" + num2 + "px; " + str3 + "\">" + this.convertBulletString(this.listString) + " </div>" + paragraphText;
+                paragraphText = "<div style=\"float:left; margin-left:" + bulletIndent + "px; \">" + this.convertBulletString(this.listString) + " </div>" + paragraphText;
             }
             /// License info to html
             if (!LicenceChecker.isLicenceValid())
             {
                 paragraphText += "<div style=\"color:#7f7f7f;\">" + "This transcript has been produced by an unregistered version of Telrafen application." + "</div>";
             }
-            /// Add to html to text definition
+            // Wrap in the spacing div
             if (!paragraphStyle.Trim().Equals(""))
             {
                 paragraphText = "<div style=\"" + paragraphStyle + "\">" + paragraphText + "</div>";
             }
 
             this.htmlText = paragraphText;
-            this.htmlTags = htmlTags;
-            
         }
 
         private string convertBulletString(string bulletString)
