@@ -82,21 +82,21 @@ namespace BelraFen
                 c = c.Replace(new string((char) j, 1), "");
             }
             // Removes code points 14 to 30.
-            for (int k = 14; k < 0x1f; k++)
+            for (int k = 14; k < 31; k++)
             {
                 c = c.Replace(new string((char) k, 1), "");
             }
             // Code points 0x82 to 0x99 are mapped to ASCII lookalikes. The ellipsis and trademark
             // become several characters.
-            c = c.Replace(new string((char) 130, 1), new string(',', 1));
+            c = c.Replace(new string((char) 0x82, 1), ",");
             c = c.Replace(new string((char) 0x85, 1), "...");
-            c = c.Replace(new string((char) 0x91, 1), new string('\'', 1));
-            c = c.Replace(new string((char) 0x92, 1), new string('\'', 1));
-            c = c.Replace(new string((char) 0x93, 1), new string('"', 1));
-            c = c.Replace(new string((char) 0x94, 1), new string('"', 1));
-            c = c.Replace(new string((char) 0x95, 1), new string('-', 1));
-            c = c.Replace(new string((char) 150, 1), new string('-', 1));
-            c = c.Replace(new string((char) 0x97, 1), new string('-', 1));
+            c = c.Replace(new string((char) 0x91, 1), "'");
+            c = c.Replace(new string((char) 0x92, 1), "'");
+            c = c.Replace(new string((char) 0x93, 1), "\"");
+            c = c.Replace(new string((char) 0x94, 1), "\"");
+            c = c.Replace(new string((char) 0x95, 1), "-");
+            c = c.Replace(new string((char) 0x96, 1), "-");
+            c = c.Replace(new string((char) 0x97, 1), "-");
             c = c.Replace(new string((char) 0x99, 1), "TM");
             return c;
         }
