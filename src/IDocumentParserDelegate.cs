@@ -1,8 +1,3 @@
-using System.Windows.Forms;
-using System.Timers;
-using System.Web;
-using System.Xml.Serialization;
-
 namespace BelraFen
 {
     /// <summary>

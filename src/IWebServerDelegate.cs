@@ -1,7 +1,4 @@
 using System.Net;
-using HttpServer;
-using System.Web;
-using System.Net.Mime;
 
 namespace BelraFen
 {

@@ -1,7 +1,5 @@
 using System;
-using System.Net.Sockets;
 using System.ComponentModel;
-using System.Runtime.CompilerServices;
 
 namespace BelraFen
 {
