@@ -7,7 +7,7 @@ using BelraFen;
 using Xunit;
 
 /// <summary>
-/// The jobs through the main window, as the program joins it: a client reads it over HTTP.
+/// The transcript through the main window, as the program joins it: a client reads it over HTTP.
 /// </summary>
 public class DocumentFormTests : IDisposable
 {

@@ -4,7 +4,7 @@ using BelraFen;
 using Xunit;
 
 /// <summary>
-/// The rules the jobs rest on.
+/// The rules the served transcript rests on.
 /// </summary>
 public class RuleTests
 {
